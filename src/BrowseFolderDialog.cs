@@ -1,0 +1,44 @@
+using System;
+using System.Windows.Forms;
+using System.Runtime.InteropServices;
+
+using Sage.UI.WindowsAPI;
+
+
+namespace Sage.UI.WindowsAPI
+{
+	# region IMalloc
+	/// <summary>
+	/// Declares the COM IMalloc interface for shell memory; PreserveSig keeps native return values
+	/// rather than turning them into exceptions.
+	/// </summary>
+	[ComImport,GuidAttribute("00000002-0000-0000-C000-000000000046"),
+	 InterfaceTypeAttribute(ComInterfaceType.InterfaceIsIUnknown)]
+	internal interface IMalloc
+	{
+		[PreserveSig]
+		IntPtr Alloc(IntPtr cb);
+		[PreserveSig]
+		IntPtr Realloc(IntPtr pv, IntPtr cb);
+		[PreserveSig]
+		void Free(IntPtr pv);
+		[PreserveSig]
+		IntPtr GetSize(IntPtr pv);
+		[PreserveSig]
+		int DidAlloc(IntPtr pv); 
+		[PreserveSig]
+		void HeapMinimize();
+	}
+	# endregion IMalloc
+
+	/// <summary>
+	/// Delegate for the event raised when the selected folder changes.
+	/// </summary>
+	public delegate void FolderSelChangedEventHandler(object sender , FolderSelChangedEventArgs e);
+
+	/// <summary>
+	/// Delegate for the event raised when a folder fails validation.
+	/// </summary>
+	public delegate void ValidateFailedEventHandler(object sender , ValidateFailedEventArgs args);
+
+}
