@@ -37,8 +37,44 @@ namespace Sage.UI.WindowsAPI
 	public delegate void FolderSelChangedEventHandler(object sender , FolderSelChangedEventArgs e);
 
 	/// <summary>
+	/// Carries the path of the folder now selected.
+	/// </summary>
+	public class FolderSelChangedEventArgs : EventArgs
+	{
+		private string _path;
+
+		public FolderSelChangedEventArgs(string path)
+		{
+			_path = path;
+		}
+
+		public string Path
+		{
+			get {return _path;}
+		}
+	}
+
+	/// <summary>
 	/// Delegate for the event raised when a folder fails validation.
 	/// </summary>
 	public delegate void ValidateFailedEventHandler(object sender , ValidateFailedEventArgs args);
+
+	/// <summary>
+	/// Carries the text that failed validation.
+	/// </summary>
+	public class ValidateFailedEventArgs : EventArgs
+	{
+		private string _text;
+
+		public ValidateFailedEventArgs(string text)
+		{
+			_text = text;
+		}
+
+		public string Text
+		{
+			get {return _text;}
+		}
+	}
 
 }

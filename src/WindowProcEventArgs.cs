@@ -1,3 +1,4 @@
+using System;
 using System.Windows.Forms;
 
 namespace Sage.UI.WindowsAPI 
@@ -11,5 +12,30 @@ namespace Sage.UI.WindowsAPI
 	/// Same signature as WindowProcEventHandler, kept as its own type for cancellable handlers.
 	/// </summary>
 	public delegate void WindowProcCancelEventHandler(object sender , WindowProcEventArgs args);
+
+	/// <summary>
+	/// Carries the window-procedure message; a cancellable handler sets Cancel.
+	/// </summary>
+	public class WindowProcEventArgs : EventArgs
+	{
+		private Message _message;
+		private bool _cancel;
+
+		public WindowProcEventArgs(Message message)
+		{
+			_message = message;
+		}
+
+		public Message Message
+		{
+			get {return _message;}
+		}
+
+		public bool Cancel
+		{
+			get {return _cancel;}
+			set {_cancel = value;}
+		}
+	}
 
 }

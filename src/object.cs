@@ -418,13 +418,14 @@ namespace Sage.UI.WindowsAPI
 		}
 
 		/// <summary>
-		/// The length field is not set here and the result of the call is not checked.
+		/// The result of the call is not checked.
 		/// </summary>
 		public WINDOWPLACEMENT WindowPlacement
 		{
 			get
 			{
 				WINDOWPLACEMENT w = new WINDOWPLACEMENT();
+				w.length = (uint)Marshal.SizeOf(w);
 				USER32.GetWindowPlacement(_handle , out w);
 				return w;
 			}

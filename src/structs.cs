@@ -15,10 +15,7 @@ namespace Sage.UI.WindowsAPI
 		public static readonly int GWL_EXSTYLE	= -20;
 
 		public static readonly int WS_CHILDWINDOW = 0x40000000;
-		/// <summary>
-		/// All bits set, -1.
-		/// </summary>
-		public static readonly int WS_POPUP = -1;  
+		public static readonly int WS_POPUP = unchecked((int)0x80000000);
 		public static readonly int WS_TABSTOP = 0x00010000;
 
 		public static readonly int WM_APP = 0x8000;
@@ -104,6 +101,16 @@ namespace Sage.UI.WindowsAPI
 		public int		flags;
 		[MarshalAs(UnmanagedType.FunctionPtr)]public BrowseCallBackProc	callback ;
 		public IntPtr	lparam;
+	}
+
+	[ComVisible(false)]
+	[StructLayout(LayoutKind.Sequential)]
+	public struct Rect
+	{
+		public int left;
+		public int top;
+		public int right;
+		public int bottom;
 	}
 	# endregion structs
 
