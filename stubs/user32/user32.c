@@ -164,8 +164,8 @@ static int text(Window w, int cls, char *buffer, int size)
 static int matches(Window w, const char *className, const char *name)
 {
 	char buffer[1024];
-	return (!name || (text(w, 0, buffer, sizeof buffer) && !strcmp(buffer, name)))
-		&& (!className || (text(w, 1, buffer, sizeof buffer) && !strcmp(buffer, className)));
+	return (!name || (text(w, 0, buffer, sizeof buffer) >= 0 && !strcmp(buffer, name)))
+		&& (!className || (text(w, 1, buffer, sizeof buffer) >= 0 && !strcmp(buffer, className)));
 }
 
 static Window popup_of(Window w, int enabled)
