@@ -47,6 +47,8 @@ namespace Sage.UI.WindowsAPI
 		[DllImport("user32.dll", CharSet = CharSet.Auto)]
 		public static extern int SendMessage(IntPtr window, int message, int wparam, int lparam);
 		[DllImport("user32.dll", CharSet = CharSet.Auto)]
+		public static extern int SendMessage(IntPtr window, int message, IntPtr wparam, IntPtr lparam);
+		[DllImport("user32.dll", CharSet = CharSet.Auto)]
 		public static extern int PostMessage(IntPtr window, int message, int wparam, int lparam);
 		[DllImport("user32.dll", CharSet = CharSet.Auto)]
 		public static extern bool GetClientRect(IntPtr window, ref Rect rect);

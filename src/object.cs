@@ -258,7 +258,7 @@ namespace Sage.UI.WindowsAPI
 
 		public int SendMessage(Message msg)
 		{
-			return SendMessage(msg.Msg , msg.WParam.ToInt32() , msg.LParam.ToInt32());
+			return (USER32.SendMessage(_handle , msg.Msg , msg.WParam , msg.LParam));
 		}
 
 		public int PostMessage(int message, int wparam, int lparam)
@@ -516,7 +516,7 @@ namespace Sage.UI.WindowsAPI
 		{
 			// get thread of current foreground window
 			Win32Window fgWindow = ForegroundWindow;
-			if (fgWindow != this)
+			if (!fgWindow.Equals(this))
 			{
 				int myThreadId = this.ThreadId;
 				// Attaching input to the foreground thread lets the foreground and activation

@@ -57,13 +57,14 @@ namespace Sage.UI.WindowsAPI
 
 	}
 
+	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
 	internal struct SHFILEINFO
 	{
-		public int hIcon;
+		public IntPtr hIcon;
 		public int iIcon;
 		public int dwAttributes;		
-		public string szDisplayName;
-		public string szTypeName;
+		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 260)] public string szDisplayName;
+		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 80)] public string szTypeName;
 	}
 
 	[Flags]
@@ -101,6 +102,7 @@ namespace Sage.UI.WindowsAPI
 		public int		flags;
 		[MarshalAs(UnmanagedType.FunctionPtr)]public BrowseCallBackProc	callback ;
 		public IntPtr	lparam;
+		public int		iImage;
 	}
 
 	[ComVisible(false)]
