@@ -2,8 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 
-using Sage.UI.WindowsAPI;
-
 
 namespace Sage.UI.WindowsAPI
 {

@@ -30,7 +30,7 @@ namespace Sage.UI.WindowsAPI
 		/// <param name="b">The high word.</param>
 		/// <returns></returns>
 		private static uint MAKELONG(ushort a, ushort b) 
-			{ return (ushort)(a&0xFFFF)	|	((uint)((ushort)(b&0xFFFF)))<<16; }
+			{ return a | ((uint)b << 16); }
 
 		/// <summary>
 		/// Shows the help.

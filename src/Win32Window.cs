@@ -196,8 +196,7 @@ namespace Sage.UI.WindowsAPI
 			
 			if (!USER32.GetWindowPlacement(windowHandle, out wp))
 			{
-				string message = "Failed to retrieve Window Placement";
-				throw new Exception(message);
+				throw new Exception("Failed to retrieve Window Placement");
 			}
 
 			Rectangle r = wp.rcNormalPosition;
@@ -217,8 +216,7 @@ namespace Sage.UI.WindowsAPI
 		{
 			Point cr;
 			USER32.GetCursorPos(out cr);
-			IntPtr wnd = USER32.WindowFromPoint(cr);
-			return new Win32Window(wnd);
+			return new Win32Window(USER32.WindowFromPoint(cr));
 		}
 
 
@@ -413,7 +411,7 @@ namespace Sage.UI.WindowsAPI
 		{
 			StringBuilder name=new StringBuilder(254);
 			// The buffer size limits class names to 253 characters plus the terminator.
-			USER32.GetClassName(_handle,name,254);
+			USER32.GetClassName(_handle,name,name.Capacity);
 			return name.ToString();
 		}
 
