@@ -478,10 +478,10 @@ namespace Sage.UI.WindowsAPI
 				, Win32Const.SWP_TABORDER);
 		}
     
-		public void PositionWindow(int locationX, int locationY, int width, int helight)
+		public void PositionWindow(int locationX, int locationY, int width, int height)
 		{
 			SetWindowPos( IntPtr.Zero,
-				locationX,locationY,width,helight,
+				locationX,locationY,width,height,
 				Win32Const.SWP_NOZORDER
 				);
 		}
